@@ -64,9 +64,9 @@ namespace Prototype
                 cursor.GotoNext(i => i.MatchCallOrCallvirt(info.GetMethod));
                 // With the default MoveType.Before, the cursor sits before the getter call, so the
                 // BaseAI instance is on the stack. Dup leaves one copy for the getter, while Stfld
-                // takes the other copy and the pushed zero.
+                // takes the other copy and the pushed true.
                 cursor.Emit(OpCodes.Dup);
-                cursor.Emit(OpCodes.Ldc_I4_0);
+                cursor.Emit(OpCodes.Ldc_I4_1);
                 cursor.Emit(OpCodes.Stfld, field);
                 
             }

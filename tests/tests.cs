@@ -23,22 +23,22 @@ public class PrioritizePlayersTests
     public void EveryAIPrioritizesPlayers() => Assert.True(AwakeAI().prioritizePlayers);
 
     [Fact]
-    public void WakeAggroIgnoresAndClearsPriority()
+    public void WakeAggroIgnoresAndKeepsPriority()
     {
         var ai = AwakeAI();
         var wake = new WakeController { ai = ai };
         wake.SendMessage("UpdateAggro");
         Assert.Same(wake, ai.currentEnemy.gameObject);
-        Assert.False(ai.prioritizePlayers);
+        Assert.True(ai.prioritizePlayers);
     }
 
     [Fact]
-    public void CausticPheromonesClearPriority()
+    public void CausticPheromonesKeepPriority()
     {
         var ai = AwakeAI();
         var aura = new CausticPheromonesAuraController { ai = ai };
         aura.SendMessage("FixedUpdate");
         Assert.Same(aura, ai.currentEnemy.gameObject);
-        Assert.False(ai.prioritizePlayers);
+        Assert.True(ai.prioritizePlayers);
     }
 }
